@@ -1,0 +1,9 @@
+using System;
+
+namespace SolsaNex.Core {
+    public interface IModule {
+        void Load(IServiceProvider provider);
+        void Initialize(IServiceProvider provider);
+        void UnLoad(IServiceProvider provider);
+    }
+}

@@ -1,0 +1,7 @@
+namespace SolsaNex.Core {
+    public interface IService {
+        string Name {
+            get;
+        }
+    }
+}

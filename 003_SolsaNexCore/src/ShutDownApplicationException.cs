@@ -1,0 +1,5 @@
+namespace SolsaNex.Core {
+    public class ShutDownApplicationException : CoreException {
+        public ShutDownApplicationException() { }
+    }
+}
