@@ -742,6 +742,190 @@ namespace SolsaNex.Api {
     }
 
     /// <summary>
+    /// Request delivery states of sent SMS
+    /// </summary>
+    public class SmsStatusRequest : Request {
+        /// <summary>
+        /// Ctor
+        /// </summary>
+        public SmsStatusRequest() {
+            SmsIds = new List<int>();
+        }
+
+        /// <summary>
+        /// Get or set server SMS IDs to ask about
+        /// </summary>
+        public List<int> SmsIds { get; set; }
+
+        /// <summary>
+        /// Serializes request body
+        /// </summary>
+        /// <returns>Serialized request body</returns>
+        protected override string SerializeBody() {
+            // An empty SmsIds list still sends an empty get_state element.
+            return string.Format("<get_state>{0}</get_state>",
+                string.Join("", SmsIds.Select(id => string.Format("<id_sms>{0}</id_sms>", Quote("" + id))).ToArray()));
+        }
+    }
+
+    /// <summary>
+    /// Response with delivery states of sent SMS
+    /// </summary>
+    public class SmsStatusResponse : Response {
+        /// <summary>
+        /// Ctor
+        /// </summary>
+        public SmsStatusResponse() {
+            Statuses = new List<Item>();
+        }
+
+        /// <summary>
+        /// Get or set delivery states, one per known SMS
+        /// </summary>
+        public List<Item> Statuses { get; set; }
+
+        /// <summary>
+        /// Loads response from XML
+        /// </summary>
+        /// <param name="doc">XML</param>
+        /// <returns>Loaded response</returns>
+        public SmsStatusResponse Load(XmlDocument doc) {
+            foreach(XmlNode node in doc.SelectNodes("//state")) {
+                // The text is the state: send, not_deliver, expired, deliver or partly_deliver.
+                // A missing or empty time attribute gives DateTime.MinValue, "no time".
+                var time = node.Attributes["time"] == null ? "" : node.Attributes["time"].Value;
+                Statuses.Add(new Item() {
+                    Id = Convert.ToInt32(node.Attributes["id_sms"].Value),
+                    State = node.InnerText,
+                    Time = time == "" ? DateTime.MinValue :
+                        DateTime.ParseExact(time, new[] { "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd HH:mm" }, CultureInfo.InvariantCulture, DateTimeStyles.None)
+                });
+            }
+            return this;
+        }
+
+        /// <summary>
+        /// State of one SMS
+        /// </summary>
+        public class Item {
+            /// <summary>
+            /// Get or set server SMS ID
+            /// </summary>
+            public int Id { get; set; }
+
+            /// <summary>
+            /// Get or set delivery state
+            /// </summary>
+            public string State { get; set; }
+
+            /// <summary>
+            /// Get or set time of the final state, DateTime.MinValue when the gateway gives none
+            /// </summary>
+            public DateTime Time { get; set; }
+        }
+    }
+
+    /// <summary>
+    /// Phone database kept on the server
+    /// </summary>
+    public class Database {
+        /// <summary>
+        /// Get or set server database ID
+        /// </summary>
+        public int Id { get; set; }
+
+        /// <summary>
+        /// Get or set database name
+        /// </summary>
+        public string Name { get; set; }
+    }
+
+    /// <summary>
+    /// Request list of server databases
+    /// </summary>
+    public class DatabasesRequest : Request {
+        /// <summary>
+        /// Serializes request body
+        /// </summary>
+        /// <returns>Serialized request body</returns>
+        protected override string SerializeBody() {
+            return "";
+        }
+    }
+
+    /// <summary>
+    /// Response with list of server databases
+    /// </summary>
+    public class DatabasesResponse : Response {
+        /// <summary>
+        /// Ctor
+        /// </summary>
+        public DatabasesResponse() {
+            Databases = new List<Database>();
+        }
+
+        /// <summary>
+        /// Get or set server databases
+        /// </summary>
+        public List<Database> Databases { get; set; }
+
+        /// <summary>
+        /// Loads response from XML
+        /// </summary>
+        /// <param name="doc">XML</param>
+        /// <returns>Loaded response</returns>
+        public DatabasesResponse Load(XmlDocument doc) {
+            // Each database element carries its ID in id_base, and its text is the name.
+            foreach(XmlNode node in doc.SelectNodes("//database")) {
+                Databases.Add(new Database() {
+                    Id = Convert.ToInt32(node.Attributes["id_base"].Value),
+                    Name = node.InnerText
+                });
+            }
+            return this;
+        }
+    }
+
+    /// <summary>
+    /// Request to delete server database
+    /// </summary>
+    public class DeleteDatabaseRequest : Request {
+        /// <summary>
+        /// Get or set ID of server database to delete
+        /// </summary>
+        public int Id { get; set; }
+
+        /// <summary>
+        /// Serializes request body
+        /// </summary>
+        /// <returns>Serialized request body</returns>
+        protected override string SerializeBody() {
+            return string.Format("<base id_base=\"{0}\" action=\"delete\" />", Quote("" + Id));
+        }
+    }
+
+    /// <summary>
+    /// Response for server database deletion
+    /// </summary>
+    public class DeleteDatabaseResponse : Response {
+        /// <summary>
+        /// Get or set ID of deleted database
+        /// </summary>
+        public int Id { get; set; }
+
+        /// <summary>
+        /// Loads response from XML
+        /// </summary>
+        /// <param name="doc">XML</param>
+        /// <returns>Loaded response</returns>
+        public DeleteDatabaseResponse Load(XmlDocument doc) {
+            // The base element and its id_base attribute are expected to be present.
+            Id = Convert.ToInt32(doc.SelectSingleNode("//base").Attributes["id_base"].Value);
+            return this;
+        }
+    }
+
+    /// <summary>
     /// Get originators request
     /// </summary>
     public class OriginatorRequest : Request {
@@ -1392,5 +1576,39 @@ namespace SolsaNex.Api {
         /// SMS is valid for 24 hours from the moment of placing in the turn.
         /// </summary>
         public DateTime ValidityPeriod { get; set; }
+    }
+    /// <summary>
+    /// Auth credentials
+    /// </summary>
+    public class Security {
+        /// <summary>
+        /// Ctor
+        /// </summary>
+        /// <param name="login">User</param>
+        /// <param name="password">User password</param>
+        public Security(string login, string password) {
+            Login = login;
+            Password = password;
+        }
+
+        /// <summary>
+        /// Get or set login
+        /// </summary>
+        public string Login { get; set; }
+
+        /// <summary>
+        /// Get or set password
+        /// </summary>
+        public string Password { get; set; }
+    }
+
+    /// <summary>
+    /// Type of message to send
+    /// </summary>
+    public enum MessageType {
+        FlashSms,
+        Sms,
+        WapPush,
+        VCard
     }
 }

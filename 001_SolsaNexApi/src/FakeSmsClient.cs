@@ -1,7 +1,4 @@
 using System;
-using SolsaNex.Api.DataContracts;
-using SolsaNex.Api.Enums;
-using SolsaNex.Api.Responses;
 
 namespace SolsaNex.Api
 {

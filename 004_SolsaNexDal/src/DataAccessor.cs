@@ -825,7 +825,7 @@ namespace SolsaNex.Dal
 			using (SQLiteCommand cmd = CreateCommand())
 			{
 				// Both bounds are exclusive, so a task scheduled exactly at min or max is left
-				// out. Type is read but not copied into the SendTask.
+				// out.
 				cmd.CommandText = "select * from SendTask where [When] > @Min and [When] < @Max";
 				cmd.Parameters.AddWithValue("@Min", min);
 				cmd.Parameters.AddWithValue("@Max", max);
@@ -845,6 +845,7 @@ namespace SolsaNex.Dal
 						result.Add(new SendTask() 
 						{
 							Id = id, 
+							Type = type,
 							When = when,
 							Name = name,
 							Message = message,

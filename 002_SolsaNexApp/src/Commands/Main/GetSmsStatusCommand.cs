@@ -5,7 +5,6 @@ using SolsaNex.Api;
 using SolsaNex.Dal;
 using SolsaNex.Core.Services.Commands;
 using SolsaNex.Core.Services.Gui;
-using SolsaNex.Core.Services.Logger;
 using SolsaNex.Core;
 using SolsaNex.App.Services.Data;
 using SolsaNex.App.Services.Server;

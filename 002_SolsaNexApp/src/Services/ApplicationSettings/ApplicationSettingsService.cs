@@ -6,12 +6,10 @@ using SolsaNex.Core;
 using SolsaNex.Core.Services;
 using SolsaNex.Core.Services.Gui;
 using SolsaNex.App.Pages.Settings.Gui;
-using SolsaNex.App.Services.MainFrame;
-using SolsaNex.App.Prefs;
 using System.Windows.Forms;
 using SolsaNex.App.Services.Server;
-using SolsaNex.Core.Services.Resources;
 using SolsaNex.Core.Services.Settings;
+using IServiceProvider = SolsaNex.Core.IServiceProvider;
 
 namespace SolsaNex.App.Services.ApplicationSettings
 {

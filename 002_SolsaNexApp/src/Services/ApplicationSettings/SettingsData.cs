@@ -1,11 +1,3 @@
-using DevExpress.XtraBars.Ribbon;
-using DevExpress.XtraBars;
-using DevExpress.XtraBars.Docking;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraBars.Docking2010;
-using DevExpress.XtraNavBar;
-using DevExpress.XtraBars.Docking.NativeLayoutSerializer;
-using DevExpress.XtraBars.Docking2010.Views;
 using System.Xml.Serialization;
 
 

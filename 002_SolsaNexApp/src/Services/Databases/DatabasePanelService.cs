@@ -9,13 +9,6 @@ using SolsaNex.Dal;
 
 namespace SolsaNex.App.Services.Databases {
     /// <summary>
-    /// Broadcast current database passing events
-    /// </summary>
-    /// <param name="args"></param>
-    /// <param name="sender"></param>
-    internal delegate void SmsDatabaseEventHandler(Object sender, SmsDatabaseEventArgs args);
-
-    /// <summary>
     /// Service to interface db panel functionality
     /// </summary>
     internal class DatabasePanelService : IDatabasePanelService, IService {

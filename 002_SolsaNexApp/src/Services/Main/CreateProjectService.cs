@@ -4,13 +4,10 @@ using System.ComponentModel.Design;
 using System.Linq;
 using SolsaNex.App.Pages.Main.Gui;
 using SolsaNex.Core.Services;
-using SolsaNex.App.Services.Transport;
 using SolsaNex.App.Services.Data;
 using SolsaNex.App.Services.Databases;
 using SolsaNex.Core.Services.Gui;
 using SolsaNex.Dal;
-using SolsaNex.Core.Services.Database;
-using SolsaNex.App.Pages.Templates.Gui;
 using SolsaNex.Api;
 using SolsaNex.App.Services.ApplicationSettings;
 

@@ -13,23 +13,6 @@ using SolsaNex.Core.Services.Commands;
 
 namespace SolsaNex.App.Services.Main
 {
-    delegate void SmsTemplateEventHandler(SmsTemplate template);
-
-    interface ISmsTemplatesService : IService
-    {
-        event SmsTemplateEventHandler TemplatesReloaded;
-        event SmsTemplateEventHandler TemplateAdded;
-        event SmsTemplateEventHandler TemplateRemoved;
-        event SmsTemplateEventHandler TemplateChanged;
-        event SmsTemplateEventHandler CurrentChanged;
-        SmsTemplate Current { get; set; }
-
-        void Initialize();
-
-        Sms GetSms(SmsTemplate template);
-        SmsTemplate GetTemplate(Sms sms);
-    }
-
     #region ServiceImpl
 
     /// <summary>

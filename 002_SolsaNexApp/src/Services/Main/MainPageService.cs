@@ -8,7 +8,6 @@ namespace SolsaNex.App.Services.Main
 {
     using System.Runtime.CompilerServices;
     using Core;
-    public delegate void PageEventHandler(string name);
     /// <summary>
     /// All pages share one panel and fill it. The active page is the one brought to the front.
     /// </summary>

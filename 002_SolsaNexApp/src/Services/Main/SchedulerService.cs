@@ -4,7 +4,6 @@ using System.ComponentModel.Design;
 using System.Linq;
 using SolsaNex.App.Pages.Main.Gui;
 using SolsaNex.App.Commands.Main;
-using SolsaNex.App.Pages.Main.Commands;
 
 namespace SolsaNex.App.Services.Main
 {
@@ -12,8 +11,6 @@ namespace SolsaNex.App.Services.Main
     using SolsaNex.Dal;
     using SolsaNex.App.Services.Data;
     using SolsaNex.App.Services.ApplicationSettings;
-
-    public delegate void SendTaskEventHandler(SendTask task);
 
     internal class SchedulerService : ISchedulerService
     {

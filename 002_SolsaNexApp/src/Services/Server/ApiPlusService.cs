@@ -3,11 +3,6 @@ using SolsaNex.Api;
 
 namespace SolsaNex.App.Services.Server
 {
-    interface IApiService : IService 
-    {
-        SmsClient Connect();
-    }
-
     class ApiService : IApiService
     {
         #region IService Members

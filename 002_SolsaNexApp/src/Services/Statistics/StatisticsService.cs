@@ -3,33 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using SolsaNex.Core;
 using System.Windows.Forms;
-using SolsaNex.App.Data;
 using SolsaNex.Dal;
 using SolsaNex.App.Services.Data;
 using SolsaNex.App.Pages.Statistics.Gui;
-using SolsaNex.App.Data.Statistics;
 
 namespace SolsaNex.App.Services.Statistics
 {
-    public delegate void StatisticsFilterEventHandler(StatisticsFilter filter);
-
-    interface IStatisticsService : IService
-    {
-        event StatisticsFilterEventHandler FilterChanged;
-        StatisticsFilter Filter { get; }
-        SendItem CurrentItem { get; }
-        SendTask CurrentTask { get; }
-
-        void Initialize();
-
-        SendItem[] GetTaskItems(SendTask task);
-
-        void RefreshCurrent();
-
-        void Remove(SendTask task);
-        void Remove(SendItem item);
-    }
-
     public class StatisticsFilter
     {
         public DateTime DateMin { get; set; }

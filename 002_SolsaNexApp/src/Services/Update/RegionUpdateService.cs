@@ -8,14 +8,11 @@ using SolsaNex.App.Services.Server;
 using SolsaNex.Dal;
 using SolsaNex.App.Services.Data;
 using SolsaNex.Api;
-using SolsaNex.App.Services.Notify;
-using SolsaNex.App.Services.Notify.Balloon;
-using SolsaNex.App.Services.MainFrame;
 using SolsaNex.App.Services.Databases;
 using SolsaNex.App.Pages.Databases.Gui;
-using SolsaNex.App.Services.Options;
 using System.Threading;
 using SolsaNex.App.Pages.Databases;
+using IServiceProvider = SolsaNex.Core.IServiceProvider;
 
 namespace SolsaNex.App.Services.Update
 {

@@ -58,7 +58,7 @@ namespace SolsaNex.App.Pages.Main.Gui
                     var scheduled = dal.GetSendTasks(DateTime.Now, DateTime.MaxValue).OrderBy(d => d.When).ToList();
                     var planedCount =  dal.GetSendTasks(DateTime.Now, DateTime.MaxValue).Count;
                     var locDbs = dal.GetDatabaseList(DbType.Local).Count;
-                    var syncDbs = dal.GetDatabaseList(DbType.Synchronized).Count;
+                    var syncDbs = dal.GetDatabaseList(DbType.Server).Count;
 
                     try
                     {
