@@ -2,6 +2,9 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Runtime.CompilerServices;
 using SolsaNex.App.Commands.Header;
+using SolsaNex.App.Pages.Databases;
+using SolsaNex.App.Pages.Main;
+using SolsaNex.App.Pages.Statistics;
 using SolsaNex.App.Services.Async;
 using SolsaNex.App.Services.Data;
 using SolsaNex.App.Services.Login;
@@ -46,10 +49,19 @@ namespace SolsaNex.App
             login.Register(new UpdateBalanceTask(provider));
             login.Register(new UpdateOriginatorsTask(provider));
             login.Register(new UpdateServerStatisticsTask(provider));
+
+            MainPage.Load(provider);
+            MailingPage.Load(provider);
+            DatabasesPage.Load(provider);
+            StatisticsPage.Load(provider);
         }
 
         public void Initialize(IServiceProvider provider)
         {
+            MainPage.Initialize(provider);
+            MailingPage.Initialize(provider);
+            DatabasesPage.Initialize(provider);
+            StatisticsPage.Initialize(provider);
             provider.Get<IGuiService>().MainForm.Shown += (s, e) => provider.Get<LoginService>().Login();
         }
 
