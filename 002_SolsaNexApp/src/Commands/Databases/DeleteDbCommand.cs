@@ -49,10 +49,13 @@ namespace SolsaNex.App.Commands.Databases
                 {
                     try
                     {
-                        client.DeleteDatabase(new DeleteDatabaseRequest
-                        {
-                            Id = id
-                        });
+                        // A local database has no server copy (its ServerId is 0), so only a
+                        // server database is deleted on the server.
+                        if (!(db is SmsLocalDatabase))
+                            client.DeleteDatabase(new DeleteDatabaseRequest
+                            {
+                                Id = id
+                            });
                         // remove local database
                         provider.Get<IGuiService>().Invoke(delegate
                         {

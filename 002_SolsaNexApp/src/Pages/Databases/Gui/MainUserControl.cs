@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using SolsaNex.Dal;
@@ -12,6 +13,10 @@ namespace SolsaNex.App.Pages.Databases.Gui
     /// </summary>
     public class MainUserControl : UserControl
     {
+        // Sex shown as text that DbTypeHelper reads back: "муж", "жен" or nothing.
+        private static readonly String[] SexTexts = { "", "муж", "жен" };
+        private const String DateFormat = "dd.MM.yyyy";
+
         private bool _filling;
 
         public MainUserControl(Control toolbar)
@@ -61,26 +66,16 @@ namespace SolsaNex.App.Pages.Databases.Gui
         {
             Grid.Rows.Clear();
             Grid.Columns.Clear();
-            AddColumn(new DataGridViewTextBoxColumn(), "Phone", "Телефон", typeof(String));
-            AddColumn(new DataGridViewTextBoxColumn(), "Name", "Имя", typeof(String));
-            AddColumn(new DataGridViewTextBoxColumn(), "Surname", "Фамилия", typeof(String));
-            AddColumn(new DataGridViewTextBoxColumn(), "Thirdname", "Отчество", typeof(String));
-            AddColumn(new DataGridViewTextBoxColumn(), "Birthday", "День рождения", typeof(DateTime)).DefaultCellStyle.Format = "dd.MM.yyyy";
-            AddColumn(new DataGridViewComboBoxColumn
-            {
-                DataSource = new[]
-                {
-                    new KeyValuePair<Sex, String>(Sex.NotSet, "Не указан"),
-                    new KeyValuePair<Sex, String>(Sex.Man, "Мужской"),
-                    new KeyValuePair<Sex, String>(Sex.Woman, "Женский")
-                },
-                ValueMember = "Key",
-                DisplayMember = "Value"
-            }, "Sex", "Пол", typeof(Sex));
-            AddColumn(new DataGridViewTextBoxColumn(), "Region", "Регион", typeof(String)).ReadOnly = true;
-            AddColumn(new DataGridViewTextBoxColumn(), "Operator", "Оператор", typeof(String)).ReadOnly = true;
+            AddColumn("Phone", "Телефон");
+            AddColumn("Name", "Имя");
+            AddColumn("Surname", "Фамилия");
+            AddColumn("Thirdname", "Отчество");
+            AddColumn("Birthday", "День рождения");
+            AddColumn("Sex", "Пол");
+            AddColumn("Region", "Регион").ReadOnly = true;
+            AddColumn("Operator", "Оператор").ReadOnly = true;
             foreach (var field in fields)
-                AddColumn(new DataGridViewTextBoxColumn(), "Field" + field.Id, field.Name, typeof(String)).Tag = field;
+                AddColumn("Field" + field.Id, field.Name).Tag = field;
         }
 
         public void SetRows(IEnumerable<DatabaseRow> rows)
@@ -134,18 +129,17 @@ namespace SolsaNex.App.Pages.Databases.Gui
             _filling = false;
         }
 
-        private DataGridViewColumn AddColumn(DataGridViewColumn column, string name, string text, Type type)
+        private DataGridViewColumn AddColumn(string name, string text)
         {
-            column.Name = name;
-            column.HeaderText = text;
-            column.ValueType = type;
+            var column = new DataGridViewTextBoxColumn { Name = name, HeaderText = text, ValueType = typeof(String) };
             Grid.Columns.Add(column);
             return column;
         }
 
         /// <summary>
         /// An extra field's column has the field in its Tag; any other column is named after the
-        /// row's property. An unset birthday shows as an empty cell.
+        /// row's property. A date shows as day.month.year, an unset one (and one that does not
+        /// read so) as an empty cell.
         /// </summary>
         private static object GetValue(DatabaseRow row, DataGridViewColumn column)
         {
@@ -157,18 +151,33 @@ namespace SolsaNex.App.Pages.Databases.Gui
                 return text;
             }
             var value = typeof(DatabaseRow).GetProperty(column.Name).GetValue(row, null);
-            return Equals(value, DateTime.MinValue) ? null : value;
+            if (value is Sex)
+                return SexTexts[(int)value];
+            if (value is DateTime)
+                return Equals(value, DateTime.MinValue) ? "" : ((DateTime)value).ToString(DateFormat, CultureInfo.InvariantCulture);
+            return value;
         }
 
         private static void SetValue(DatabaseRow row, DataGridViewColumn column, object value)
         {
             if (value == null || value is DBNull)
-                value = column.ValueType == typeof(DateTime) ? (object)DateTime.MinValue : "";
+                value = "";
             var field = column.Tag as DatabaseExtraField;
             if (field != null)
+            {
                 row.Fields[field.Id] = Convert.ToString(value);
-            else
-                typeof(DatabaseRow).GetProperty(column.Name).SetValue(row, value, null);
+                return;
+            }
+            var property = typeof(DatabaseRow).GetProperty(column.Name);
+            if (property.PropertyType == typeof(Sex))
+                value = (Sex)Int32.Parse(DbTypeHelper.ChangeType(DbFieldType.String, DbFieldType.Sex, (String)value));
+            if (property.PropertyType == typeof(DateTime))
+            {
+                DateTime date;
+                DateTime.TryParseExact((String)value, DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
+                value = date;
+            }
+            property.SetValue(row, value, null);
         }
     }
 }
