@@ -158,13 +158,25 @@ namespace SolsaNex.Tests {
         public void Contacts_added_edited_and_deleted_in_the_grid_reach_the_store_and_the_count() {
             var name = Unique("Контакты");
             var id = CreateCurrent(DbType.Local, 0, name);
+            var field = fixture.Ui(() => {
+                int created;
+                using (var store = Store())
+                    created = store.CreateExtraField(new DatabaseExtraField { Database = id, Name = "Город" }).Id;
+                Content.RefreshScheme();
+                return created;
+            });
 
             var row = fixture.Ui(() => { Content.AddNewRow(); return Content.Current; });
             Assert.Equal("1", MenuCount(name));
 
-            fixture.Ui(() => GridRow(row).Cells["Name"].Value = "Анна");
-            using (var store = Store())
+            fixture.Ui(() => {
+                GridRow(row).Cells["Name"].Value = "Анна";
+                GridRow(row).Cells["Field" + field].Value = "Тула";
+            });
+            using (var store = Store()) {
                 Assert.Equal("Анна", store.GetDatabaseItems(id).Single().Name);
+                Assert.Equal("Тула", store.GetExtraFieldsValues(id).Single().Value);
+            }
 
             fixture.Ui(() => Content.DeleteCurrentRow());
             Assert.Equal("0", MenuCount(name));

@@ -62,7 +62,7 @@ namespace SolsaNex.App.Forms
             _dayEdit.Text = database.BirthdayDay;
         }
 
-        public Database Database { get; private set; }
+        private Database Database { get; set; }
 
         /// <summary>
         /// Shows the form for the database; true when it was closed with OK.
