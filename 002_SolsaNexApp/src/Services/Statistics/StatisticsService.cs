@@ -117,16 +117,16 @@ namespace SolsaNex.App.Services.Statistics
                         //Отправлено/Не отправлено
                         if (filter.Status != StatisticsStatus.All)
                         {
-                            // Success keeps only Successful items. Any other value except All
+                            // Success keeps only Sended items. Any other value except All
                             // keeps everything else.
                             if (filter.Status == StatisticsStatus.Success)
                             {
-                                if (item.State != (int)SendItemState.Successful)
+                                if (item.State != (int)SendItemStatus.Sended)
                                     toSkip = true;
                             }
                             else
                             {
-                                if (item.State == (int)SendItemState.Successful)
+                                if (item.State == (int)SendItemStatus.Sended)
                                     toSkip = true;
                             }
                         }
@@ -135,19 +135,19 @@ namespace SolsaNex.App.Services.Statistics
                         if (filter.Delivery != StatisticsDelivery.All)
                         {
                             // Unknown delivery is excluded by neither branch, so those items
-                            // appear under Delivered and under the opposite filter alike. Waiting
+                            // appear under Delivered and under the opposite filter alike. Send
                             // counts only against Delivered.
                             if (filter.Delivery == StatisticsDelivery.Delivered)
                             {
-                                if (item.Delivery == (int)SendItemDelivery.NotDeliveredExpired ||
+                                if (item.Delivery == (int)SendItemDelivery.Expired ||
                                    item.Delivery == (int)SendItemDelivery.NotDelivered ||
-                                   item.Delivery == (int)SendItemDelivery.Waiting)
+                                   item.Delivery == (int)SendItemDelivery.Send)
                                     toSkip = true;
                             }
                             else
                             {
                                 if (item.Delivery == (int)SendItemDelivery.Delivered ||
-                                   item.Delivery == (int)SendItemDelivery.Success)
+                                   item.Delivery == (int)SendItemDelivery.PartlyDelivered)
                                     toSkip = true;
                             }
                         }
@@ -273,7 +273,7 @@ namespace SolsaNex.App.Services.Statistics
             {
                 // A successful send shows its delivery text, or the plain sent text while delivery
                 // is still waiting (empty text). A failed send shows its error when there is one.
-                if (this.Item.State == (int)SendItemState.Successful)
+                if (this.Item.State == (int)SendItemStatus.Sended)
                 {
                     if (this.Delivery == "")
                         return "Отправлено";
@@ -296,12 +296,12 @@ namespace SolsaNex.App.Services.Statistics
                     case SendItemDelivery.Unknown:
                         return "Не известно";
                     case SendItemDelivery.Delivered:
-                    case SendItemDelivery.Success:
+                    case SendItemDelivery.PartlyDelivered:
                         return "Доставлено";
                     case SendItemDelivery.NotDelivered:
-                    case SendItemDelivery.NotDeliveredExpired:
+                    case SendItemDelivery.Expired:
                         return "Не доставлено";
-                    case SendItemDelivery.Waiting:
+                    case SendItemDelivery.Send:
                         return "";
                     default:
                         // Delivery values not listed here show as "???".
