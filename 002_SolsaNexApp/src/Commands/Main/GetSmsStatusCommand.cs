@@ -105,7 +105,7 @@ namespace SolsaNex.App.Commands.Main
 
         /// <summary>
         /// Gateway state strings are matched without regard to case or surrounding spaces, so "
-        /// Deliver " maps to Delivered; any other value maps to Undefined.
+        /// Deliver " maps to Delivered; any other value maps to Unknown.
         /// </summary>
         private SendItemDelivery GetDeliveryStatus(string str)
         {
@@ -127,7 +127,7 @@ namespace SolsaNex.App.Commands.Main
                     return SendItemDelivery.PartlyDelivered;
             }
 
-            return SendItemDelivery.Undefined;
+            return SendItemDelivery.Unknown;
         }
 
         #endregion
