@@ -20,7 +20,7 @@ namespace DevExpress.XtraEditors.Mask {
         private string _editMask = "";
         private Regex _regex;
 
-        public event EventHandler Changed;
+        internal event EventHandler Changed;
 
         public MaskType MaskType {
             get { return _maskType; }

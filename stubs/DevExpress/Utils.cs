@@ -25,7 +25,7 @@ namespace DevExpress.Utils {
             this.TextOptions = new TextOptions(this);
         }
 
-        public event EventHandler Changed;
+        internal event EventHandler Changed;
 
         public AppearanceOptions Options { get; private set; }
 

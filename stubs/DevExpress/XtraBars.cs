@@ -54,7 +54,7 @@ namespace DevExpress.XtraBars {
     public class LinkPersistInfoCollection : Collection<LinkPersistInfo> {
         private int _updating;
 
-        public event EventHandler Changed;
+        internal event EventHandler Changed;
 
         public void AddRange(LinkPersistInfo[] links) {
             _updating++;
@@ -144,7 +144,7 @@ namespace DevExpress.XtraBars {
         public object Tag { get; set; }
 
         /// <summary>The manager whose Items hold this item.</summary>
-        public BarManager Manager { get; internal set; }
+        internal BarManager Manager { get; set; }
 
         internal ToolStripItem CreateView(bool inMenu, BarManager context) {
             var view = this.CreateViewCore(inMenu, context);
@@ -155,13 +155,11 @@ namespace DevExpress.XtraBars {
         }
 
         /// <summary>Makes the tool strip item that shows this item on a bar or in a menu.</summary>
-        protected abstract ToolStripItem CreateViewCore(bool inMenu, BarManager context);
+        internal abstract ToolStripItem CreateViewCore(bool inMenu, BarManager context);
 
-        protected virtual void UpdateView(ToolStripItem view, bool inMenu) {
+        internal virtual void UpdateView(ToolStripItem view, bool inMenu) {
             view.Text = _caption;
             view.Image = _glyph;
-            view.ToolTipText = _caption;
-            view.AutoToolTip = false;
             if (inMenu || _paintStyle == BarItemPaintStyle.CaptionGlyph)
                 view.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
             else
@@ -169,18 +167,18 @@ namespace DevExpress.XtraBars {
             view.Alignment = _alignment == BarItemLinkAlignment.Right ? ToolStripItemAlignment.Right : ToolStripItemAlignment.Left;
         }
 
-        protected void UpdateViews() {
+        internal void UpdateViews() {
             foreach (var pair in _views.ToArray())
                 this.UpdateView(pair.Key, pair.Value);
         }
 
         /// <summary>The places this item is shown, each with whether it is in a menu.</summary>
-        protected IEnumerable<KeyValuePair<ToolStripItem, bool>> Views {
+        internal IEnumerable<KeyValuePair<ToolStripItem, bool>> Views {
             get { return _views.ToArray(); }
         }
 
         /// <summary>Raises ItemClick on the item, then on its manager (or the bar's or menu's).</summary>
-        protected void RaiseItemClick(BarManager context) {
+        internal void RaiseItemClick(BarManager context) {
             var args = new ItemClickEventArgs(this);
             var handler = this.ItemClick;
             if (handler != null)
@@ -193,7 +191,7 @@ namespace DevExpress.XtraBars {
 
     /// <summary>A command button: a tool strip button on a bar, a menu item in a menu.</summary>
     public class BarButtonItem : BarItem {
-        protected override ToolStripItem CreateViewCore(bool inMenu, BarManager context) {
+        internal override ToolStripItem CreateViewCore(bool inMenu, BarManager context) {
             ToolStripItem view = inMenu ? (ToolStripItem)new ToolStripMenuItem() : new ToolStripButton();
             view.Click += delegate { this.RaiseItemClick(context); };
             return view;
@@ -210,7 +208,7 @@ namespace DevExpress.XtraBars {
 
         public LinkPersistInfoCollection LinksPersistInfo { get; private set; }
 
-        protected override ToolStripItem CreateViewCore(bool inMenu, BarManager context) {
+        internal override ToolStripItem CreateViewCore(bool inMenu, BarManager context) {
             ToolStripDropDownItem view = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
             view.Tag = context;
             this.FillSubMenu(view, context);
@@ -247,13 +245,13 @@ namespace DevExpress.XtraBars {
             set { _textAlignment = value; this.UpdateViews(); }
         }
 
-        protected override ToolStripItem CreateViewCore(bool inMenu, BarManager context) {
+        internal override ToolStripItem CreateViewCore(bool inMenu, BarManager context) {
             var view = new StaticLabel();
             view.Click += delegate { this.RaiseItemClick(context); };
             return view;
         }
 
-        protected override void UpdateView(ToolStripItem view, bool inMenu) {
+        internal override void UpdateView(ToolStripItem view, bool inMenu) {
             base.UpdateView(view, inMenu);
             view.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
             view.TextAlign = _textAlignment == StringAlignment.Far ? ContentAlignment.MiddleRight
@@ -358,7 +356,7 @@ namespace DevExpress.XtraBars {
 
         public BarOptions OptionsBar { get; private set; }
 
-        public BarManager Manager { get; internal set; }
+        internal BarManager Manager { get; set; }
 
         /// <summary>The tool strip that shows this bar, once it is shown.</summary>
         internal ToolStrip Strip {

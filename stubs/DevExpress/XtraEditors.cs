@@ -137,6 +137,10 @@ namespace DevExpress.XtraEditors {
     public class DropDownButton : Button {
         private DropDownArrowStyle _dropDownArrowStyle;
 
+        public DropDownButton() {
+            this.Padding = new Padding(0, 0, 10, 0);
+        }
+
         public PopupMenu DropDownControl { get; set; }
 
         public DropDownArrowStyle DropDownArrowStyle {

@@ -55,7 +55,7 @@ namespace DevExpress.XtraEditors.Controls {
     public class ImageComboBoxItemCollection : Collection<ImageComboBoxItem> {
         private int _updating;
 
-        public event EventHandler Changed;
+        internal event EventHandler Changed;
 
         public void AddRange(ImageComboBoxItem[] items) {
             _updating++;

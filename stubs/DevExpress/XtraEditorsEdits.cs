@@ -51,7 +51,7 @@ namespace DevExpress.XtraEditors {
             this.OnChanged();
         }
 
-        protected void OnChanged() {
+        internal void OnChanged() {
             var handler = this.Changed;
             if (_initCount == 0 && handler != null)
                 handler(this, EventArgs.Empty);
@@ -100,7 +100,7 @@ namespace DevExpress.XtraEditors {
 
         public TextEditProperties Properties { get; private set; }
 
-        protected virtual TextEditProperties CreateProperties() {
+        internal virtual TextEditProperties CreateProperties() {
             return new TextEditProperties();
         }
 
@@ -155,7 +155,7 @@ namespace DevExpress.XtraEditors {
                 base.Text = _acceptedText = "";
         }
 
-        protected virtual void ApplyProperties() {
+        internal virtual void ApplyProperties() {
             AppearanceApplier.ApplyColorsAndFont(this, this.Properties.Appearance, ref _applied);
             _prompt.Text = this.Properties.NullValuePrompt;
             this.UpdatePrompt();
@@ -183,11 +183,11 @@ namespace DevExpress.XtraEditors {
             get { return (MemoEditProperties)base.Properties; }
         }
 
-        protected override TextEditProperties CreateProperties() {
+        internal override TextEditProperties CreateProperties() {
             return new MemoEditProperties();
         }
 
-        protected override void ApplyProperties() {
+        internal override void ApplyProperties() {
             base.ApplyProperties();
             this.ScrollBars = this.Properties.ScrollBars;
         }

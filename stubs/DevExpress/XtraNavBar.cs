@@ -58,7 +58,7 @@ namespace DevExpress.XtraNavBar {
         public string Name { get; set; }
 
         /// <summary>The control that shows this group.</summary>
-        public NavBarControl NavBar { get; internal set; }
+        internal NavBarControl NavBar { get; set; }
 
         private void OnChanged() {
             if (this.NavBar != null)
