@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using SolsaNex.Api;
 using SolsaNex.App.Services.Data;
+using SolsaNex.App.Services.Databases;
 using SolsaNex.App.Services.Server;
 using SolsaNex.App.Services.Statistics;
 using SolsaNex.Core.Services.Commands;
@@ -218,6 +219,35 @@ namespace SolsaNex.Tests {
             Assert.Empty(Shown(task));
             Activate();
             Assert.Empty(Shown(task));
+        }
+
+        [Fact]
+        public void DeleteStatisticsClients_RemovesTheSelectedItemsClientThenAllTheTasks() {
+            Filter(0, 0, 0);
+            string first = Phone(), second = Phone();
+            var task = Mailing(DateTime.Now, first, second);
+            int db;
+            using (var dal = fixture.Services.Get<IDalService>().Create()) {
+                db = dal.CreateDatabase(new SolsaNex.Dal.Database { Type = DbType.Local, Name = "Клиенты " + Unique() }).Id;
+                foreach (var phone in new[] { first, second, Phone() })
+                    dal.CreateDatabaseItem(new DatabaseItem { Database = db, Name = "Клиент", Phone = phone });
+            }
+            var panel = fixture.Services.Get<DatabasePanelService>();
+            Func<int> count = () => fixture.Ui(() => panel.LocalDatabases.Single(d => d.Id == db).Count);
+            fixture.Ui(() => panel.Reload());
+            Assert.Equal(3, count());
+            Activate();
+
+            Select(n => n is StatisticsItemViewNode && ((StatisticsItemViewNode)n).Item.Phone == first);
+            Click("DeleteStatisticsClients");
+            Assert.Equal(2, count());
+
+            Select(n => n is StatisticsTaskViewNode && ((StatisticsTaskViewNode)n).Task.Id == task.Id);
+            Click("DeleteStatisticsClients");
+            Assert.Equal(1, count());
+            using (var dal = fixture.Services.Get<IDalService>().Create())
+                Assert.Empty(dal.GetDatabaseItemsByPhone(first).Concat(dal.GetDatabaseItemsByPhone(second)));
+            Assert.Equal(2, Stored(task).Length);
         }
     }
 }

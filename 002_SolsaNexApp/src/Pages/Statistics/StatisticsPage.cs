@@ -22,6 +22,7 @@ namespace SolsaNex.App.Pages.Statistics
             var toolbar = new CommandContainer("Statistics", provider);
             toolbar.Register(new GetSmsStatusCommand());
             toolbar.Register(new DeleteStatisticsCommand());
+            toolbar.Register(new DeleteStatisticsClientsCommand());
             provider.Get<ICommandService>().RegisterContainer(toolbar);
             view.Controls.Add(toolbar);
 
