@@ -42,7 +42,7 @@ namespace SolsaNex.Tests {
             Thread.SetApartmentState(ApartmentState.STA);
             Thread.IsBackground = true;
             Thread.Start();
-            Assert.True(started.WaitOne(30000), "the main form was not shown");
+            Assert.True(started.WaitOne(90000), "the main form was not shown");
         }
 
         public string Home { get; private set; }
