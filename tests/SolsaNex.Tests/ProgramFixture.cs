@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using SmsGateway;
 using SolsaNex.Core;
+using IServiceProvider = SolsaNex.Core.IServiceProvider;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
