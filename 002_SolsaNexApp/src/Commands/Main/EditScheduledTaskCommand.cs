@@ -15,6 +15,7 @@ using SolsaNex.App.Services.Statistics;
 using SolsaNex.App.Forms;
 using System.Drawing;
 using SolsaNex.App.Properties;
+using Message = SolsaNex.Api.Message;
 
 namespace SolsaNex.App.Commands.Main
 {
@@ -87,7 +88,7 @@ namespace SolsaNex.App.Commands.Main
                         foreach (var smsItem in items)
                         {
                             // A phone with no saved contact still gets a message, but its macros
-                            // come out empty apart from #number#.
+                            // come out empty apart from #phone#.
                             var item = users.FirstOrDefault(u => u.Phone == smsItem.Phone) ?? new FullDatabaseItem() { Phone = smsItem.Phone };
                             var message = BuildApiMessage(task, item); ;
                             var abonent = new Abonent(smsItem.Phone, task.When);
@@ -189,7 +190,7 @@ namespace SolsaNex.App.Commands.Main
             {
                 return new Message()
                 {
-                    Type = MessageType.Flash,
+                    Type = MessageType.FlashSms,
                     Text = ReplaceMacros(task.Message, item),
                     Sender = task.Originator
                 };
@@ -198,7 +199,7 @@ namespace SolsaNex.App.Commands.Main
             {
                 return new Message()
                 {
-                    Type = MessageType.Normal,
+                    Type = MessageType.Sms,
                     Text = ReplaceMacros(task.Message, item),
                     Sender = task.Originator
                 };
@@ -211,7 +212,7 @@ namespace SolsaNex.App.Commands.Main
                 if (pos == -1)
                     return new Message()
                     {
-                        Type = MessageType.Normal,
+                        Type = MessageType.Sms,
                         Text = ReplaceMacros(task.Message, item),
                         Sender = task.Originator,
                         Url = ""
@@ -221,7 +222,7 @@ namespace SolsaNex.App.Commands.Main
                 var url = task.Message.Substring(pos).Trim();
                 return new Message()
                 {
-                    Type = MessageType.Normal,
+                    Type = MessageType.Sms,
                     Text = ReplaceMacros(message, item),
                     Sender = task.Originator,
                     Url = url
@@ -240,12 +241,12 @@ namespace SolsaNex.App.Commands.Main
         private string ReplaceMacros(string message, FullDatabaseItem item)
         {
             return message
-                .Replace("#number#", item.Phone)
+                .Replace("#phone#", item.Phone)
                 .Replace("#last name#", item.Surname ?? "")
                 .Replace("#name#", item.Name ?? "")
                 .Replace("#middle name#", item.Thirdname ?? "")
-                .Replace("#birth#", item.Birthday == DateTime.MinValue ? "" : item.Birthday.ToShortDateString())
-                .Replace("#sex#", item.Sex == Sex.Male ? "мужчина" : (item.Sex == Sex.Female ? "женщина" : ""));
+                .Replace("#birthday#", item.Birthday == DateTime.MinValue ? "" : item.Birthday.ToShortDateString())
+                .Replace("#sex#", item.Sex == Sex.Man ? "мужчина" : (item.Sex == Sex.Woman ? "женщина" : ""));
         }
 
         /// <summary>

@@ -43,6 +43,7 @@ namespace SolsaNex.App.Commands.Main
                 {
                     // The form edits a copy built by GetSms, so cancelling leaves the stored
                     // template as it was.
+                    form.Type = (SmsType)template.Type;
                     form.Template = templates.GetSms(template);
                     if (form.ShowDialog() == DialogResult.OK)
                     {

@@ -35,6 +35,17 @@ namespace SolsaNex.App.Pages.Main
             AddSection(menu, "Шаблоны", templates, templatesView);
             provider.Register<ISmsTemplatesService>(new SmsTemplatesService(templatesView, provider));
 
+            // The scheduler's commands are no ICommand of their own: the toolbar runs them in place.
+            var schedulerView = new SchedulerUserControl();
+            var scheduler = new CommandContainer("Scheduler", provider);
+            var edit = new EditScheduledTaskCommand();
+            scheduler.Register(new InplaceCommand(edit.Name, edit.Text, edit.Icon, () => edit.Execute(provider)));
+            var delete = new DeleteScheduledTaskCommand();
+            scheduler.Register(new InplaceCommand(delete.Name, delete.Text, delete.Icon, () => delete.Execute(provider)));
+            commands.RegisterContainer(scheduler);
+            AddSection(menu, "Запланированные рассылки", scheduler, schedulerView);
+            provider.Register<ISchedulerService>(new SchedulerService(schedulerView, provider));
+
             var content = new Panel();
 
             // The other views of the page (the new mailing) register into this panel after it.
@@ -47,6 +58,7 @@ namespace SolsaNex.App.Pages.Main
         public static void Initialize(IServiceProvider provider)
         {
             provider.Get<SmsTemplatesService>().Initialize();
+            provider.Get<SchedulerService>().Initialize();
             provider.Get<IPageService>().ActivatePage(Name);
             provider.Get<IMainPageService>().ActivatePage(Dashboard);
         }

@@ -74,6 +74,10 @@ namespace SolsaNex.App.Pages.Main.Gui
             List.EndUpdate();
             if (current != null)
                 CurrentSms = current;
+
+            // Mono's ListBox does not tell when clearing its items drops the selection.
+            if (CurrentSms != current && CurrentChanged != null)
+                CurrentChanged(Current);
         }
 
         private void Ask(SmsTemplateEventHandler handler)
