@@ -256,8 +256,11 @@ namespace SolsaNex.Tests {
             Assert.True(messages[0].Deleted);
             Assert.Equal("Иван Петров, " + phone + ", " + new DateTime(1990, 1, 2).ToShortDateString() + ", мужчина", messages[1].Text);
             Assert.Equal(to, messages[1].TimeSend);
-            using (var db = Get<IDalService>().Create())
+            using (var db = Get<IDalService>().Create()) {
                 Assert.Equal(to, db.GetSendTasks(to.AddSeconds(-1), to.AddSeconds(1)).Single(t => t.Id == task.Id).When);
+                var item = db.GetSendItems(task.Id).Single();
+                Assert.Equal(new[] { messages[1].IdSms, messages[1].IdTurn }, new[] { item.ServerId, item.ServerTurn });
+            }
             Assert.Equal(to.ToString("dd.MM.yyyy, dddd"), fixture.Ui(() => Node(task).Parent.Text));
         }
 

@@ -97,9 +97,18 @@ namespace SolsaNex.App.Commands.Main
                             // macro text can differ from phone to phone.
                             request.Messages.Add(message);
                         }
-                        api.SendSms(request);
+                        var sent = api.SendSms(request);
 
                         // Update
+                        // Each item keeps the id and turn of its new server copy, so a later move
+                        // or delete reaches that copy and not the deleted one.
+                        for (int i = 0; i < items.Count; i++)
+                        {
+                            var info = sent.Informations.First(s => s.NumberSms == request.Messages[i].Abonents[0].NumberSms);
+                            items[i].ServerId = info.IdSms;
+                            items[i].ServerTurn = info.TurnSms;
+                            dal.Update(items[i]);
+                        }
                         dal.Update(task);
                         dal.Commit();
                     }
