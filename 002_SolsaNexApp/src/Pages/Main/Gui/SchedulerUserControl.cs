@@ -22,6 +22,8 @@ namespace SolsaNex.App.Pages.Main.Gui
                     CurrentChanged(Current);
             };
             Tree.NodeMouseDoubleClick += (s, e) => Ask(EditCommand);
+            // Mono's TreeView takes no focus from a click, and the Delete key would not reach it.
+            Tree.NodeMouseClick += (s, e) => Tree.Focus();
             Tree.KeyDown += (s, e) =>
             {
                 if (e.KeyCode == Keys.Delete)
