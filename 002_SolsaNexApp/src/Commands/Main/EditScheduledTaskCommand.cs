@@ -15,6 +15,7 @@ using SolsaNex.App.Services.Statistics;
 using SolsaNex.App.Forms;
 using System.Drawing;
 using SolsaNex.App.Properties;
+using Message = SolsaNex.Api.Message;
 
 namespace SolsaNex.App.Commands.Main
 {
@@ -87,7 +88,7 @@ namespace SolsaNex.App.Commands.Main
                         foreach (var smsItem in items)
                         {
                             // A phone with no saved contact still gets a message, but its macros
-                            // come out empty apart from #number#.
+                            // come out empty apart from #phone#.
                             var item = users.FirstOrDefault(u => u.Phone == smsItem.Phone) ?? new FullDatabaseItem() { Phone = smsItem.Phone };
                             var message = BuildApiMessage(task, item); ;
                             var abonent = new Abonent(smsItem.Phone, task.When);
@@ -96,9 +97,18 @@ namespace SolsaNex.App.Commands.Main
                             // macro text can differ from phone to phone.
                             request.Messages.Add(message);
                         }
-                        api.SendSms(request);
+                        var sent = api.SendSms(request);
 
                         // Update
+                        // Each item keeps the id and turn of its new server copy, so a later move
+                        // or delete reaches that copy and not the deleted one.
+                        for (int i = 0; i < items.Count; i++)
+                        {
+                            var info = sent.Informations.First(s => s.NumberSms == request.Messages[i].Abonents[0].NumberSms);
+                            items[i].ServerId = info.IdSms;
+                            items[i].ServerTurn = info.TurnSms;
+                            dal.Update(items[i]);
+                        }
                         dal.Update(task);
                         dal.Commit();
                     }
@@ -189,7 +199,7 @@ namespace SolsaNex.App.Commands.Main
             {
                 return new Message()
                 {
-                    Type = MessageType.Flash,
+                    Type = MessageType.FlashSms,
                     Text = ReplaceMacros(task.Message, item),
                     Sender = task.Originator
                 };
@@ -198,7 +208,7 @@ namespace SolsaNex.App.Commands.Main
             {
                 return new Message()
                 {
-                    Type = MessageType.Normal,
+                    Type = MessageType.Sms,
                     Text = ReplaceMacros(task.Message, item),
                     Sender = task.Originator
                 };
@@ -211,7 +221,7 @@ namespace SolsaNex.App.Commands.Main
                 if (pos == -1)
                     return new Message()
                     {
-                        Type = MessageType.Normal,
+                        Type = MessageType.Sms,
                         Text = ReplaceMacros(task.Message, item),
                         Sender = task.Originator,
                         Url = ""
@@ -221,7 +231,7 @@ namespace SolsaNex.App.Commands.Main
                 var url = task.Message.Substring(pos).Trim();
                 return new Message()
                 {
-                    Type = MessageType.Normal,
+                    Type = MessageType.Sms,
                     Text = ReplaceMacros(message, item),
                     Sender = task.Originator,
                     Url = url
@@ -240,12 +250,12 @@ namespace SolsaNex.App.Commands.Main
         private string ReplaceMacros(string message, FullDatabaseItem item)
         {
             return message
-                .Replace("#number#", item.Phone)
+                .Replace("#phone#", item.Phone)
                 .Replace("#last name#", item.Surname ?? "")
                 .Replace("#name#", item.Name ?? "")
                 .Replace("#middle name#", item.Thirdname ?? "")
-                .Replace("#birth#", item.Birthday == DateTime.MinValue ? "" : item.Birthday.ToShortDateString())
-                .Replace("#sex#", item.Sex == Sex.Male ? "мужчина" : (item.Sex == Sex.Female ? "женщина" : ""));
+                .Replace("#birthday#", item.Birthday == DateTime.MinValue ? "" : item.Birthday.ToShortDateString())
+                .Replace("#sex#", item.Sex == Sex.Man ? "мужчина" : (item.Sex == Sex.Woman ? "женщина" : ""));
         }
 
         /// <summary>
