@@ -1,3 +1,7 @@
+using SolsaNex.App.Commands.Main;
+using SolsaNex.App.Pages.Main.Gui;
+using SolsaNex.App.Services.Main;
+using SolsaNex.Core.Services.Commands;
 using IServiceProvider = SolsaNex.Core.IServiceProvider;
 
 namespace SolsaNex.App.Pages.Main
@@ -9,10 +13,38 @@ namespace SolsaNex.App.Pages.Main
     {
         public static void Load(IServiceProvider provider)
         {
+            var view = new MainUserControl(provider);
+            provider.Register(new CreateProjectService(view, provider));
+
+            var newMailing = new InplaceCommand("NewMailing", "Новая рассылка", Properties.Resource.add, () =>
+            {
+                provider.Get<IMainPageService>().ActivatePage("mailing");
+                provider.Get<ICreateProjectService>().GenerateDefaultCaption();
+            });
+            var toolbar = new CommandContainer("Mailing", provider);
+            toolbar.Register(newMailing);
+            toolbar.Register(new AddReceiversCommand());
+            toolbar.Register(new InplaceCommand("CreateProject", "Отправить", Properties.Resource.Project, () => provider.Get<ICreateProjectService>().CreateProject()));
+            view.Controls.Add(toolbar);
+            var commands = provider.Get<ICommandService>();
+            commands.RegisterContainer(toolbar);
+            // Reachable by name from the main page's menu.
+            commands.RegisterCommand(newMailing);
+
+            provider.Get<IMainPageService>().RegisterPage("mailing", view);
         }
 
         public static void Initialize(IServiceProvider provider)
         {
+            var service = provider.Get<CreateProjectService>();
+            service.Initialize();
+            service.ReloadTemplates();
+
+            var templates = provider.Get<ISmsTemplatesService>();
+            templates.TemplatesReloaded += t => service.ReloadTemplates();
+            templates.TemplateAdded += t => service.ReloadTemplates();
+            templates.TemplateRemoved += t => service.ReloadTemplates();
+            templates.TemplateChanged += t => service.ReloadTemplates();
         }
     }
 }

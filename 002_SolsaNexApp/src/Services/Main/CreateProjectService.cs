@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
+using System.Globalization;
 using System.Linq;
+using SolsaNex.App.Commands.Main;
 using SolsaNex.App.Pages.Main.Gui;
 using SolsaNex.Core.Services;
 using SolsaNex.App.Services.Data;
@@ -10,6 +12,8 @@ using SolsaNex.Core.Services.Gui;
 using SolsaNex.Dal;
 using SolsaNex.Api;
 using SolsaNex.App.Services.ApplicationSettings;
+using SolsaNex.App.Services.Async;
+using SolsaNex.App.Services.Server;
 
 namespace SolsaNex.App.Services.Main
 {
@@ -305,6 +309,240 @@ namespace SolsaNex.App.Services.Main
         public void Initialize()
         {
             View.Initialize();
+        }
+
+        /// <summary>
+        /// The contact's own fields a condition can test, as the view offers them.
+        /// </summary>
+        internal static readonly string[] ContactFields = { "Имя", "Фамилия", "Отчество", "Телефон", "Дата рождения", "Пол" };
+
+        // The gateway's statuses of a message taken into its turn.
+        private static readonly string[] SentStatuses = { "send", "scheduled" };
+
+        /// <summary>
+        /// Sends the message to the receivers' phones through the gateway, then stores the task
+        /// with an item per phone and clears the form. A refused send stores nothing and leaves the
+        /// form as it is.
+        /// </summary>
+        public void CreateProject()
+        {
+            var sms = Sms;
+            var receivers = Receivers;
+            var conditions = Conditions;
+            var all = FilterAllConditions;
+            var end = SendProlong ? FinishDate : DateTime.MinValue;
+            var task = new SendTask
+            {
+                Name = Caption,
+                Message = GetTaskMessage(sms),
+                Originator = Sender,
+                When = SendImideatly ? DateTime.Now : StartDate,
+                Type = GetTaskType(Type)
+            };
+
+            Provider.Get<IAsyncWaitService>().Create("Создание рассылки", "Пожалуйста, подождите").Run(() =>
+            {
+                try
+                {
+                    using (var dal = Provider.Get<IDalService>().CreateTransaction())
+                    using (var api = Provider.Get<IApiService>().Connect())
+                    {
+                        var request = new SendSmsRequest();
+                        foreach (var contact in GetContacts(dal, receivers, conditions, all))
+                        {
+                            var message = sms is VCard ? BuildVCardMessage((VCard)sms, task.Originator) : EditScheduledTaskCommand.BuildApiMessage(task, contact);
+                            // MinValue, the abonent's default, sends no validity period.
+                            message.Abonents.Add(new Abonent(contact.Phone, task.When) { ValidityPeriod = end });
+                            request.Messages.Add(message);
+                        }
+                        var response = api.SendSms(request);
+
+                        dal.Create(task);
+                        foreach (var message in request.Messages)
+                        {
+                            var abonent = message.Abonents[0];
+                            var information = response.Informations.First(i => i.NumberSms == abonent.NumberSms);
+                            var sent = SentStatuses.Contains(information.Status);
+                            dal.Create(new SendItem
+                            {
+                                Task = task.Id,
+                                Phone = abonent.Phone,
+                                ServerId = information.IdSms,
+                                ServerTurn = information.TurnSms,
+                                State = (int)(sent ? SendItemStatus.Sended : SendItemStatus.Error),
+                                Error = sent ? "" : information.Status,
+                                Message = message.Text
+                            });
+                        }
+                        dal.Commit();
+                    }
+                    Provider.Get<IGuiService>().Invoke(() =>
+                    {
+                        ClearForm("Рассылка создана");
+                        Provider.Get<ISchedulerService>().Reload();
+                    });
+                    new UpdateBalanceTask(Provider).Execute();
+                }
+                catch (Exception ex)
+                {
+                    Provider.Get<IGuiService>().Invoke(() => Provider.Get<INotificationService>().Error("Ошибка: " + ex.Message));
+                }
+            });
+        }
+
+        /// <summary>
+        /// The type EditScheduledTaskCommand reads back: 0 flash, 1 SMS, 2 WAP; a business card is
+        /// 3, which it refuses to reschedule.
+        /// </summary>
+        private static int GetTaskType(SmsType type)
+        {
+            switch (type)
+            {
+                case SmsType.FlashSms: return 0;
+                case SmsType.Sms: return 1;
+                case SmsType.WapSms: return 2;
+                default: return 3;
+            }
+        }
+
+        /// <summary>
+        /// A WAP message keeps its link on the last line, after "\r\n"; a business card its name.
+        /// </summary>
+        private static string GetTaskMessage(Sms sms)
+        {
+            if (sms is PlainSms)
+                return ((PlainSms)sms).Content;
+            if (sms is FlashSms)
+                return ((FlashSms)sms).Content;
+            if (sms is WapSms)
+                return ((WapSms)sms).Content + "\r\n" + ((WapSms)sms).Link;
+            return ((VCard)sms).Name;
+        }
+
+        private static Message BuildVCardMessage(VCard card, string sender)
+        {
+            return new Message
+            {
+                Type = MessageType.VCard,
+                Sender = sender,
+                Text = card.Name,
+                Url = card.Site,
+                VCard = new VCardData
+                {
+                    Name = card.Name,
+                    PhoneCell = card.MobilePhone,
+                    PhoneWork = card.WorkPhone,
+                    PhoneFax = card.Fax,
+                    EMail = card.EMail,
+                    Position = card.Position,
+                    Organisation = card.Organization,
+                    Additional = card.Description,
+                    Address = new Address { Street = card.Address, City = card.City, Region = card.State, PostalCode = card.Index, Country = card.Country }
+                }
+            };
+        }
+
+        /// <summary>
+        /// A database's chosen contacts with their extra fields and a phone list's phones, those
+        /// meeting the conditions (any number of them with none given), less the stop list's
+        /// phones.
+        /// </summary>
+        private static List<FullDatabaseItem> GetContacts(DataAccessor dal, Receiver[] receivers, Condition[] conditions, bool all)
+        {
+            var contacts = new List<FullDatabaseItem>();
+            foreach (var receiver in receivers)
+            {
+                if (receiver is DatabaseReceiver)
+                {
+                    var database = (DatabaseReceiver)receiver;
+                    contacts.AddRange(dal.LoadDatabase(database.Id).Where(c => database.Items.Contains(c.Id)));
+                }
+                else
+                    contacts.AddRange(((PhoneReceiver)receiver).Phones.Select(p => new FullDatabaseItem { Phone = p }));
+            }
+
+            var stop = dal.GetDatabaseItems(10000000);
+            return contacts
+                .Where(c => conditions.Length == 0 || (all ? conditions.All(k => Meets(c, k)) : conditions.Any(k => Meets(c, k))))
+                .Where(c => !stop.Any(s => s.IsSamePhone(c.Phone)))
+                .ToList();
+        }
+
+        /// <summary>
+        /// A field the contact lacks meets no condition.
+        /// </summary>
+        private static bool Meets(FullDatabaseItem contact, Condition condition)
+        {
+            var field = GetField(contact, condition.Field);
+            if (field == null)
+                return false;
+
+            var value = field.Value ?? "";
+            var expected = condition.Value ?? "";
+            switch (condition.Operation)
+            {
+                case Operation.Empty: return value.Trim() == "";
+                case Operation.NotEmpty: return value.Trim() != "";
+                case Operation.StartsWith: return value.StartsWith(expected, StringComparison.CurrentCultureIgnoreCase);
+                case Operation.Contains: return value.IndexOf(expected, StringComparison.CurrentCultureIgnoreCase) != -1;
+            }
+
+            var order = Compare(value, expected, field.Type);
+            switch (condition.Operation)
+            {
+                case Operation.Equals: return order == 0;
+                case Operation.NotEquals: return order != 0;
+                case Operation.More: return order > 0;
+                case Operation.Less: return order < 0;
+                case Operation.MoreOrEqual: return order >= 0;
+                default: return order <= 0;
+            }
+        }
+
+        /// <summary>
+        /// The contact's own fields by their labels in ContactFields, else its extra field.
+        /// </summary>
+        private static DatabaseField GetField(FullDatabaseItem contact, string name)
+        {
+            switch (name)
+            {
+                case "Имя": return new DatabaseField { Type = DbFieldType.String, Value = contact.Name };
+                case "Фамилия": return new DatabaseField { Type = DbFieldType.String, Value = contact.Surname };
+                case "Отчество": return new DatabaseField { Type = DbFieldType.String, Value = contact.Thirdname };
+                case "Телефон": return new DatabaseField { Type = DbFieldType.String, Value = contact.Phone };
+                case "Дата рождения":
+                    return new DatabaseField { Type = DbFieldType.DateTime, Value = contact.Birthday == DateTime.MinValue ? "" : contact.Birthday.ToString(CultureInfo.InvariantCulture) };
+                case "Пол": return new DatabaseField { Type = DbFieldType.Sex, Value = ((int)contact.Sex).ToString() };
+                default: return contact.GetField(name);
+            }
+        }
+
+        /// <summary>
+        /// Numbers and dates compare by value, a stored one read as DbTypeHelper writes it
+        /// (invariant culture), a typed one in the current culture; a flag or a sex by the value
+        /// DbTypeHelper makes of it; the rest as text, ignoring case.
+        /// </summary>
+        private static int Compare(string value, string expected, DbFieldType type)
+        {
+            switch (type)
+            {
+                case DbFieldType.Integer:
+                case DbFieldType.Decimal:
+                    decimal number, expectedNumber;
+                    decimal.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out number);
+                    decimal.TryParse(expected, NumberStyles.Any, CultureInfo.CurrentCulture, out expectedNumber);
+                    return number.CompareTo(expectedNumber);
+                case DbFieldType.DateTime:
+                    DateTime date, expectedDate;
+                    DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
+                    DateTime.TryParse(expected, CultureInfo.CurrentCulture, DateTimeStyles.None, out expectedDate);
+                    return date.Date.CompareTo(expectedDate.Date);
+                case DbFieldType.Bool:
+                case DbFieldType.Sex:
+                    return string.CompareOrdinal(DbTypeHelper.ChangeType(type, type, value), DbTypeHelper.ChangeType(type, type, expected));
+                default:
+                    return string.Compare(value, expected, StringComparison.CurrentCultureIgnoreCase);
+            }
         }
 
         /// <summary>
