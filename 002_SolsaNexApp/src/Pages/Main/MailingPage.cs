@@ -15,23 +15,34 @@ namespace SolsaNex.App.Pages.Main
         {
             var view = new MainUserControl(provider);
             provider.Register(new CreateProjectService(view, provider));
+            var pages = provider.Get<MainPageService>();
+            pages.RegisterPage("mailing", view);
 
             var newMailing = new InplaceCommand("NewMailing", "Новая рассылка", Properties.Resource.add, () =>
             {
-                provider.Get<IMainPageService>().ActivatePage("mailing");
+                pages.ActivatePage("mailing");
                 provider.Get<ICreateProjectService>().GenerateDefaultCaption();
             });
             var toolbar = new CommandContainer("Mailing", provider);
             toolbar.Register(newMailing);
             toolbar.Register(new AddReceiversCommand());
             toolbar.Register(new InplaceCommand("CreateProject", "Отправить", Properties.Resource.Project, () => provider.Get<ICreateProjectService>().CreateProject()));
-            view.Controls.Add(toolbar);
             var commands = provider.Get<ICommandService>();
             commands.RegisterContainer(toolbar);
-            // Reachable by name from the main page's menu.
-            commands.RegisterCommand(newMailing);
 
-            provider.Get<IMainPageService>().RegisterPage("mailing", view);
+            // Above every view of the main page, the new mailing's own commands only with its view.
+            pages.Panel.Controls.Add(toolbar);
+            toolbar.SendToBack();
+            pages.PageActivated += name =>
+            {
+                foreach (var command in new[] { "AddReceivers", "CreateProject" })
+                {
+                    if (name == "mailing")
+                        commands.ShowCommand(command);
+                    else
+                        commands.HideCommand(command);
+                }
+            };
         }
 
         public static void Initialize(IServiceProvider provider)
