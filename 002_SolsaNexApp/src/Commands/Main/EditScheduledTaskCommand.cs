@@ -184,7 +184,7 @@ namespace SolsaNex.App.Commands.Main
         /// Type 0 is sent as flash, 1 as normal, and 2 as normal with a URL taken from the last
         /// line; any other type throws.
         /// </summary>
-        private Message BuildApiMessage(SendTask task, FullDatabaseItem item)
+        internal static Message BuildApiMessage(SendTask task, FullDatabaseItem item)
         {
             if (task.Type == 0)
             {
@@ -238,7 +238,7 @@ namespace SolsaNex.App.Commands.Main
         /// Fills in the contact macros; null names become empty, and a MinValue birthday or an
         /// unknown sex gives an empty string.
         /// </summary>
-        private string ReplaceMacros(string message, FullDatabaseItem item)
+        internal static string ReplaceMacros(string message, FullDatabaseItem item)
         {
             return message
                 .Replace("#phone#", item.Phone)
