@@ -42,11 +42,8 @@ namespace SolsaNex.App.Forms
             _databasesGrid.Columns.Add(new DataGridViewCheckBoxColumn { DataPropertyName = "Selected", HeaderText = "", Width = 30 });
             _databasesGrid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "Name", HeaderText = "База", ReadOnly = true, Width = 170 });
             _databasesGrid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "Count", HeaderText = "Записей", ReadOnly = true, Width = 90 });
-            _databasesGrid.CurrentCellDirtyStateChanged += (s, e) =>
-            {
-                if (_databasesGrid.IsCurrentCellDirty)
-                    _databasesGrid.CommitEdit(DataGridViewDataErrorContexts.Commit);
-            };
+            // A tick is taken at once, not when the cell is left.
+            _databasesGrid.CellContentClick += (s, e) => _databasesGrid.EndEdit();
             _databasesGrid.CellValueChanged += (s, e) =>
             {
                 if (e.RowIndex >= 0 && e.ColumnIndex == 0)
