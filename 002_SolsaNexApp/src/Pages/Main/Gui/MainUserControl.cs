@@ -43,6 +43,7 @@ namespace SolsaNex.App.Pages.Main.Gui
         private readonly TextBox _smsMessageEdit = new TextBox { Dock = DockStyle.Fill, Multiline = true, ScrollBars = ScrollBars.Vertical };
         private readonly TextBox _wapMessageEdit = new TextBox { Dock = DockStyle.Fill, Multiline = true, ScrollBars = ScrollBars.Vertical };
         private readonly TextBox _wapLinkEdit = new TextBox { Dock = DockStyle.Bottom };
+        private readonly Button _macroButton = new Button { Text = "Вставить макрос", AutoSize = true };
         private readonly Label _countLabel = new Label { Dock = DockStyle.Bottom, Height = 20 };
         private readonly Panel _smsPanel = new Panel { Dock = DockStyle.Fill };
         private readonly Panel _wapPanel = new Panel { Dock = DockStyle.Fill };
@@ -99,9 +100,8 @@ namespace SolsaNex.App.Pages.Main.Gui
                 var text = macro[1];
                 macros.Items.Add(macro[0], null, (s, e) => InsertMacro(text));
             }
-            var macroButton = new Button { Text = "Вставить макрос", AutoSize = true };
-            macroButton.Click += (s, e) => macros.Show(macroButton, new Point(0, macroButton.Height));
-            AddRow(table, "", macroButton);
+            _macroButton.Click += (s, e) => macros.Show(_macroButton, new Point(0, _macroButton.Height));
+            AddRow(table, "", _macroButton);
 
             _typeEdit.Items.AddRange(Kinds);
             _typeEdit.SelectedIndexChanged += (s, e) => Type = (SmsType)_typeEdit.SelectedIndex;
@@ -111,8 +111,8 @@ namespace SolsaNex.App.Pages.Main.Gui
 
             _smsPanel.Controls.Add(_smsMessageEdit);
             _wapPanel.Controls.Add(_wapMessageEdit);
-            _wapPanel.Controls.Add(_wapLinkEdit);
             _wapPanel.Controls.Add(new Label { Text = "WAP-ссылка:", Dock = DockStyle.Bottom, Height = 18 });
+            _wapPanel.Controls.Add(_wapLinkEdit);
             _vCardPanel.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             _vCardPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
             foreach (var field in CardFields)
@@ -137,12 +137,11 @@ namespace SolsaNex.App.Pages.Main.Gui
 
         private GroupBox CreateTimeGroup()
         {
-            var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown };
-            var later = new FlowLayoutPanel { AutoSize = true, WrapContents = false };
-            later.Controls.AddRange(new Control[] { _laterEdit, _startDateEdit });
-            var prolong = new FlowLayoutPanel { AutoSize = true, WrapContents = false };
-            prolong.Controls.AddRange(new Control[] { _prolongEdit, _endDateEdit });
-            flow.Controls.AddRange(new Control[] { _nowEdit, later, prolong });
+            // One panel for both choices, so that they exclude each other.
+            var flow = new FlowLayoutPanel { Dock = DockStyle.Fill };
+            flow.Controls.AddRange(new Control[] { _nowEdit, _laterEdit, _startDateEdit, _prolongEdit, _endDateEdit });
+            flow.SetFlowBreak(_nowEdit, true);
+            flow.SetFlowBreak(_startDateEdit, true);
 
             var group = new GroupBox { Text = "Время отправки", Dock = DockStyle.Top, Height = 120 };
             group.Controls.Add(flow);
@@ -231,7 +230,8 @@ namespace SolsaNex.App.Pages.Main.Gui
                 _smsPanel.Visible = value == SmsType.Sms || value == SmsType.FlashSms;
                 _wapPanel.Visible = value == SmsType.WapSms;
                 _vCardPanel.Visible = value == SmsType.VCard;
-                _countLabel.Visible = value != SmsType.VCard;
+                // A business card takes no macros.
+                _macroButton.Visible = _countLabel.Visible = value != SmsType.VCard;
                 UpdateCount();
             }
         }
