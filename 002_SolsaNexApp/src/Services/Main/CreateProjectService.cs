@@ -4,6 +4,7 @@ using System.ComponentModel.Design;
 using System.Globalization;
 using System.Linq;
 using SolsaNex.App.Commands.Main;
+using SolsaNex.App.Pages.Main;
 using SolsaNex.App.Pages.Main.Gui;
 using SolsaNex.Core.Services;
 using SolsaNex.App.Services.Data;
@@ -380,6 +381,8 @@ namespace SolsaNex.App.Services.Main
                     {
                         ClearForm("Рассылка создана");
                         Provider.Get<ISchedulerService>().Reload();
+                        // The dashboard, shown again, counts the new mailing on its next pass.
+                        Provider.Get<IMainPageService>().ActivatePage(MainPage.Dashboard);
                     });
                     new UpdateBalanceTask(Provider).Execute();
                 }
