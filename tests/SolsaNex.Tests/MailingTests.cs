@@ -22,6 +22,8 @@ namespace SolsaNex.Tests {
 
         public MailingTests(ProgramFixture fixture) {
             this.fixture = fixture;
+            // The senders as the login gives them, which may not have come yet.
+            fixture.Ui(() => Mailing.Originators.List = new[] { "News", "Shop" });
         }
 
         private ICreateProjectService Mailing {
