@@ -271,6 +271,8 @@ namespace SmsGateway {
                     answer = new XElement("response", new XElement("error", ex.Message));
                 }
                 var bytes = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?>" + answer.ToString(SaveOptions.DisableFormatting));
+                // One request a connection: Mono's listener stalls on a reused one and now and then refuses it.
+                context.Response.KeepAlive = false;
                 context.Response.ContentType = "text/xml; charset=utf-8";
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);

@@ -34,9 +34,9 @@ namespace SolsaNex.Tests {
             var started = new ManualResetEvent(false);
             Thread = new Thread(() => {
                 Form = new XtraForm { Width = 1000, Height = 700 };
+                Form.Shown += (s, e) => started.Set();
                 Core = new CoreProvider();
                 Core.Load(Form);
-                Form.Shown += (s, e) => started.Set();
                 Application.Run(Form);
             });
             Thread.SetApartmentState(ApartmentState.STA);
