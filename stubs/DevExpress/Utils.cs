@@ -1,5 +1,6 @@
 // Part of the stand-in for the DevExpress WinForms suite: appearance settings shared by the editors.
 using System;
+using System.Collections.ObjectModel;
 using System.Drawing;
 
 namespace DevExpress.Utils {
@@ -90,6 +91,54 @@ namespace DevExpress.Utils {
         public HorzAlignment HAlignment {
             get { return _hAlignment; }
             set { if (_hAlignment != value) { _hAlignment = value; _owner.OnChanged(); } }
+        }
+    }
+
+    /// <summary>A collection that reports every change through Changed, once for a whole AddRange.</summary>
+    public class ChangedCollection<T> : Collection<T> where T : class {
+        private int _updating;
+
+        internal event EventHandler Changed;
+
+        public void AddRange(T[] items) {
+            _updating++;
+            try {
+                foreach (var item in items)
+                    this.Add(item);
+            } finally {
+                _updating--;
+            }
+            this.OnChanged();
+        }
+
+        protected override void InsertItem(int index, T item) {
+            if (item == null)
+                throw new ArgumentNullException("item");
+            base.InsertItem(index, item);
+            this.OnChanged();
+        }
+
+        protected override void SetItem(int index, T item) {
+            if (item == null)
+                throw new ArgumentNullException("item");
+            base.SetItem(index, item);
+            this.OnChanged();
+        }
+
+        protected override void RemoveItem(int index) {
+            base.RemoveItem(index);
+            this.OnChanged();
+        }
+
+        protected override void ClearItems() {
+            base.ClearItems();
+            this.OnChanged();
+        }
+
+        private void OnChanged() {
+            var handler = this.Changed;
+            if (_updating == 0 && handler != null)
+                handler(this, EventArgs.Empty);
         }
     }
 }

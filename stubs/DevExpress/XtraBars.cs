@@ -1,5 +1,6 @@
 // Part of the stand-in for the DevExpress WinForms suite: bar manager, bars, bar items and popup menus.
 using System;
+using DevExpress.Utils;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -51,51 +52,7 @@ namespace DevExpress.XtraBars {
     }
 
     /// <summary>The links of a bar or menu; every change is reported through Changed.</summary>
-    public class LinkPersistInfoCollection : Collection<LinkPersistInfo> {
-        private int _updating;
-
-        internal event EventHandler Changed;
-
-        public void AddRange(LinkPersistInfo[] links) {
-            _updating++;
-            try {
-                foreach (var link in links)
-                    this.Add(link);
-            } finally {
-                _updating--;
-            }
-            this.OnChanged();
-        }
-
-        protected override void InsertItem(int index, LinkPersistInfo item) {
-            if (item == null)
-                throw new ArgumentNullException("item");
-            base.InsertItem(index, item);
-            this.OnChanged();
-        }
-
-        protected override void SetItem(int index, LinkPersistInfo item) {
-            if (item == null)
-                throw new ArgumentNullException("item");
-            base.SetItem(index, item);
-            this.OnChanged();
-        }
-
-        protected override void RemoveItem(int index) {
-            base.RemoveItem(index);
-            this.OnChanged();
-        }
-
-        protected override void ClearItems() {
-            base.ClearItems();
-            this.OnChanged();
-        }
-
-        private void OnChanged() {
-            var handler = this.Changed;
-            if (_updating == 0 && handler != null)
-                handler(this, EventArgs.Empty);
-        }
+    public class LinkPersistInfoCollection : ChangedCollection<LinkPersistInfo> {
 
         /// <summary>Tool strip items for the links, in order.</summary>
         internal ToolStripItem[] CreateViews(bool inMenu, BarManager context) {

@@ -1,5 +1,6 @@
 // Part of the stand-in for the DevExpress WinForms suite: editor items, buttons and border styles.
 using System;
+using DevExpress.Utils;
 using System.Collections.ObjectModel;
 
 namespace DevExpress.XtraEditors.Controls {
@@ -52,50 +53,6 @@ namespace DevExpress.XtraEditors.Controls {
     }
 
     /// <summary>The items of an image combo box; every change is reported through Changed.</summary>
-    public class ImageComboBoxItemCollection : Collection<ImageComboBoxItem> {
-        private int _updating;
-
-        internal event EventHandler Changed;
-
-        public void AddRange(ImageComboBoxItem[] items) {
-            _updating++;
-            try {
-                foreach (var item in items)
-                    this.Add(item);
-            } finally {
-                _updating--;
-            }
-            this.OnChanged();
-        }
-
-        protected override void InsertItem(int index, ImageComboBoxItem item) {
-            if (item == null)
-                throw new ArgumentNullException("item");
-            base.InsertItem(index, item);
-            this.OnChanged();
-        }
-
-        protected override void SetItem(int index, ImageComboBoxItem item) {
-            if (item == null)
-                throw new ArgumentNullException("item");
-            base.SetItem(index, item);
-            this.OnChanged();
-        }
-
-        protected override void RemoveItem(int index) {
-            base.RemoveItem(index);
-            this.OnChanged();
-        }
-
-        protected override void ClearItems() {
-            base.ClearItems();
-            this.OnChanged();
-        }
-
-        private void OnChanged() {
-            var handler = this.Changed;
-            if (_updating == 0 && handler != null)
-                handler(this, EventArgs.Empty);
-        }
+    public class ImageComboBoxItemCollection : ChangedCollection<ImageComboBoxItem> {
     }
 }
