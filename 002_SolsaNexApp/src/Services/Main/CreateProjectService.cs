@@ -371,6 +371,8 @@ namespace SolsaNex.App.Services.Main
                                 ServerId = information.IdSms,
                                 ServerTurn = information.TurnSms,
                                 State = (int)(sent ? SendItemStatus.Sended : SendItemStatus.Error),
+                                // A sent message waits for its delivery state from the gateway.
+                                Delivery = (int)(sent ? SendItemDelivery.Send : SendItemDelivery.Unknown),
                                 Error = sent ? "" : information.Status,
                                 Message = message.Text
                             });
