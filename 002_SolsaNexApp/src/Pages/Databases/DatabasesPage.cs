@@ -20,7 +20,7 @@ namespace SolsaNex.App.Pages.Databases
 
             var menu = new MenuUserControl();
             var view = new MainUserControl(toolbar);
-            var panel = provider.Register(new DatabasePanelService(menu, provider));
+            provider.Register(new DatabasePanelService(menu, provider));
             var content = provider.Register(new DatabaseContentPanelService(view, provider));
 
             toolbar.Register(new AddDbCommand());
@@ -28,9 +28,6 @@ namespace SolsaNex.App.Pages.Databases
             toolbar.Register(new DeleteDbCommand());
             toolbar.Register(new InplaceCommand("AddRow", "Добавить запись", Properties.Resource.add, content.AddNewRow));
             toolbar.Register(new InplaceCommand("DeleteRows", "Удалить записи", Properties.Resource.mailing_list_delete, content.DeleteSelectedRows));
-            // The panel shows or hides EditDb and DeleteDb before it tells of the new database;
-            // Mono's ToolStrip places an item shown again only at its next layout.
-            panel.CurrentChanged += (s, e) => toolbar.PerformLayout();
 
             provider.Get<IPageService>().RegisterPage(new PageInfo { Name = "databases", Text = "Базы", Menu = menu, Content = view });
         }

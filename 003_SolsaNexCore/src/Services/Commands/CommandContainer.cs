@@ -88,6 +88,8 @@ namespace SolsaNex.Core.Services.Commands {
             }
             foreach (var group in this.Groups)
                 group.Each(match, action);
+            // Mono's ToolStrip places an item shown again only at its next layout.
+            this.PerformLayout();
         }
     }
 }
