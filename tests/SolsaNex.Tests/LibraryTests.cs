@@ -186,12 +186,17 @@ namespace SolsaNex.Tests {
         [Fact]
         public void Settings_RoundTripThroughFile_DefaultsAndErrors() {
             var settings = fixture.Services.Get<ISettingsService>();
-            string i = U("i"), d = U("d"), b = U("b"), s = U("s");
+            string i = U("i"), d = U("d"), b = U("b"), s = U("s"), e = U("e");
             settings.Set(i, 42);
             settings.Set(d, 1.5m);
             settings.Set(b, true);
             settings.Set(s, "a#b");
+            settings.Set(e, "");
             settings.Save();
+            // Read as the next start reads it, by a service of its own.
+            var next = (ISettingsService)Activator.CreateInstance(settings.GetType());
+            Assert.True(next.Load());
+            Assert.Equal("", next.Get<string>(e));
             settings.Set(i, 0);
             settings.Set(d, 0m);
             settings.Set(b, false);

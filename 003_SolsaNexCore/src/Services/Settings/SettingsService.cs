@@ -43,7 +43,7 @@ namespace SolsaNex.Core.Services.Settings {
             var lines = File.ReadAllLines(this.Path);
             foreach(var line in lines) {
                 if(line.Trim().Length > 0) {
-                    var parts = line.Split(new char[] { '#' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                    var parts = line.Split(new char[] { '#' }, 2, StringSplitOptions.None);
                     if (parts.Length == 2)
                         this.Settings[parts.First().Trim()] = parts.Last().Trim();
                 }
