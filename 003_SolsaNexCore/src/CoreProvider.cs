@@ -43,7 +43,8 @@ namespace SolsaNex.Core {
     }
 
     internal class ModuleLoader {
-        private IModule LoadModule(string path) {
+        private List<IModule> LoadModule(string path) {
+            List<IModule> mods = new List<IModule>();
             try {
                 Assembly asm = Assembly.LoadFile(path);
                 object[] attrs = asm.GetCustomAttributes(typeof(ModuleAttribute), false);
@@ -51,11 +52,11 @@ namespace SolsaNex.Core {
                     var attrt = (ModuleAttribute)attr;
                     if (!attrt.Type.IsAbstract && typeof(IModule).IsAssignableFrom(attrt.Type)) {
                         IModule mod = (IModule)Activator.CreateInstance(attrt.Type);
-                        return mod;
+                        mods.Add(mod);
                     }
                 }
-                return null;
-            } catch { return null; }
+                return mods;
+            } catch { return new List<IModule>(); }
         }
 
         private List<IModule> Modules { get; set; }
@@ -67,9 +68,7 @@ namespace SolsaNex.Core {
         public void LoadModules(string dir, IServiceProvider provider) {
             DirectoryInfo info = new DirectoryInfo(dir);
             foreach (FileInfo file in info.GetFiles("*.dll")) {
-                IModule module = this.LoadModule(file.FullName);
-                if (module != null)
-                    this.Modules.Add(module);
+                this.Modules.AddRange(this.LoadModule(file.FullName));
             }
             foreach (IModule module in this.Modules)
                 module.Load(provider);
