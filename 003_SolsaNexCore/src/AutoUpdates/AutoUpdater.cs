@@ -65,12 +65,12 @@ namespace SolsaNex.Core.AutoUpdates {
 
         private string Download(string updatePath) {
             if (File.Exists(updatePath)) return File.ReadAllText(updatePath);
-            return new WebClient().DownloadString(updatePath);
+            using (WebClient client = new WebClient()) return client.DownloadString(updatePath);
         }
 
         private byte[] DownloadData(string updatePath) {
             if (File.Exists(updatePath)) return File.ReadAllBytes(updatePath);
-            return new WebClient().DownloadData(updatePath);
+            using (WebClient client = new WebClient()) return client.DownloadData(updatePath);
         }
     }
 }
