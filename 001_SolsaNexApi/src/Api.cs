@@ -39,8 +39,8 @@ namespace SolsaNex.Api {
             // Ampersand is replaced first so the entities added by the later replacements are not
             // escaped a second time: "a<b&c" becomes "a&lt;b&amp;c". Values end up inside
             // double-quoted attributes or element text, so the double quote is escaped and the
-            // apostrophe is left as is.
-            return data.Replace("&", "&amp;").Replace("\"", "&quot;").Replace("<", "&lt;").Replace(">", "&gt;");
+            // apostrophe is left as is. A null value is written as an empty one.
+            return (data ?? "").Replace("&", "&amp;").Replace("\"", "&quot;").Replace("<", "&lt;").Replace(">", "&gt;");
         }
 
         /// <summary>

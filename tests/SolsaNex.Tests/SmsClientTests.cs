@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Xml.Linq;
 using SmsGateway;
 using SolsaNex.Api;
 using Xunit;
@@ -55,6 +56,14 @@ namespace SolsaNex.Tests {
                 Assert.Equal(83m, balance.GetForArea("Украина"));
                 Assert.Equal(25m, balance.GetForArea("Другие страны"));
             }
+        }
+
+        [Fact]
+        public void UpdateDatabasePhone_WritesAContactWithOnlyPhoneAndRegion() {
+            var request = new UpdateDatabasePhoneRequest { Id = 3 };
+            request.Items.Add(new UpdateDatabasePhoneRequest.PhoneItem { Phone = "79161234567", Region = "Москва" });
+            var phone = XDocument.Parse(request.Auth(Login, Password).Serialize()).Descendants("phone").Single();
+            Assert.Equal(new[] { "79161234567", "", "Москва", "1" }, new[] { "phone", "name", "region", "number_phone" }.Select(a => phone.Attribute(a).Value));
         }
 
         [Fact]
