@@ -134,11 +134,10 @@ namespace SolsaNex.Api {
             var money = doc.SelectSingleNode("//money");
             var nodeList = doc.SelectNodes("//sms");
             if(money != null) {
-                // The leading "0" makes empty text parse as 0 and ".5" parse as 0.5. The comma is
-                // turned into a dot so "12,50" and "12.50" both give 12.50 under the invariant
-                // culture.
-                var str = ("0" + money.InnerText).Replace(',', '.');
-                Money = decimal.Parse(str, CultureInfo.InvariantCulture);
+                // Empty text gives 0. The comma is turned into a dot so "12,50" and "12.50" both
+                // give 12.50 under the invariant culture, and "-12,50" gives -12.50.
+                var str = money.InnerText.Replace(',', '.');
+                Money = str.Trim() == "" ? 0 : decimal.Parse(str, CultureInfo.InvariantCulture);
             }
             if(nodeList != null) {
                 foreach(XmlNode node in nodeList) {

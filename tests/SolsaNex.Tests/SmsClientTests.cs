@@ -56,6 +56,9 @@ namespace SolsaNex.Tests {
                 Assert.Equal(83m, balance.GetForArea("Украина"));
                 Assert.Equal(25m, balance.GetForArea("Другие страны"));
             }
+            using(var gateway = StartGateway(-12.5m))
+            using(var client = new SmsClient(Login, Password))
+                Assert.Equal(-12.5m, client.GetBalance().Money);
         }
 
         [Fact]
