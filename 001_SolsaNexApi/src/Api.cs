@@ -1293,10 +1293,10 @@ namespace SolsaNex.Api {
                 // zone.
                 if(abon.ValidityPeriod != DateTime.MinValue) {
                     strBuilder.AppendFormat("<abonent phone=\"{0}\" number_sms=\"{1}\" time_send=\"{2}\" validity_period=\"{3}\" />",
-                        Quote(abon.Phone), abon.NumberSms, abon.TimeSend.ToString(timeFormat), abon.ValidityPeriod.ToString(timeFormat));
+                        Quote(abon.Phone), abon.NumberSms, abon.TimeSend.ToString(timeFormat, CultureInfo.InvariantCulture), abon.ValidityPeriod.ToString(timeFormat, CultureInfo.InvariantCulture));
                 } else {
                     strBuilder.AppendFormat("<abonent phone=\"{0}\" number_sms=\"{1}\" time_send=\"{2}\" />", 
-                        Quote(abon.Phone), abon.NumberSms, abon.TimeSend.ToString(timeFormat));
+                        Quote(abon.Phone), abon.NumberSms, abon.TimeSend.ToString(timeFormat, CultureInfo.InvariantCulture));
                 }
             }
             // Sender and Text are always written, even when null or empty.
