@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.SQLite;
 using System.Data;
+using System.Globalization;
 
 namespace SolsaNex.Dal
 {
@@ -1477,11 +1478,11 @@ namespace SolsaNex.Dal
 		{
 			using (SQLiteCommand cmd = CreateCommand())
 			{
-				// Counts every contact whose stored Birthday falls from today's midnight up to,
-				// but not including, tomorrow's midnight, using SQLite's own clock. The result
-				// depends only on the current date in the database; the today argument is not
-				// read.
-				cmd.CommandText = "select count(*) from DatabaseItem di where Birthday >= date('now') and Birthday < date('now', '+1 days')";
+				// Counts every contact whose stored Birthday ("yyyy-MM-dd ...") has the month and
+				// day of today, in any year; a contact with no birthday (MinValue) is not counted.
+				cmd.CommandText = "select count(*) from DatabaseItem di where substr(Birthday, 6, 5) = @Day and Birthday > @None";
+				cmd.Parameters.AddWithValue("@Day", today.ToString("MM-dd", CultureInfo.InvariantCulture));
+				cmd.Parameters.AddWithValue("@None", DateTime.MinValue);
 
 				return Convert.ToInt32(cmd.ExecuteScalar());
 			}

@@ -63,7 +63,7 @@ namespace SolsaNex.Tests {
             using (var db = Get<IDalService>().Create()) {
                 var local = db.CreateDatabase(new Database { Name = U("list"), Type = DbType.Local });
                 db.CreateDatabase(new Database { Name = U("list"), Type = DbType.Server });
-                db.CreateDatabaseItem(new DatabaseItem { Database = local.Id, Name = "n", Phone = "79160000001", Birthday = DateTime.UtcNow.Date });
+                db.CreateDatabaseItem(new DatabaseItem { Database = local.Id, Name = "n", Phone = "79160000001", Birthday = DateTime.Today.AddYears(-28) });
                 var sent = db.Create(new SendTask { When = DateTime.Today.AddSeconds(1), Type = 1, Name = U("task"), Message = "m", Originator = "Shop" });
                 db.Create(new SendItem { Task = sent.Id, Phone = "79160000001", Message = "m" });
                 db.Create(new SendItem { Task = sent.Id, Phone = "79160000002", Message = "m" });
