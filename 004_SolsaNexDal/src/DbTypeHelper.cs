@@ -152,9 +152,10 @@ namespace SolsaNex.Dal
         {
             var culture = CultureInfo.InvariantCulture;
             var dec = (decimal)0;
-            // NumberStyles.Any with the invariant culture accepts "1,234.5" as 1234.5, but "1,5"
-            // does not become 1.5 because the comma is a group separator. Failure gives "0".
-            decimal.TryParse(value, NumberStyles.Any, culture, out dec);
+            // A comma is the decimal mark unless the text has a point: "1,5" gives 1.5, while
+            // NumberStyles.Any with the invariant culture takes "1,234.5" as 1234.5. Failure
+            // gives "0".
+            decimal.TryParse(value == null || value.Contains(".") ? value : value.Replace(',', '.'), NumberStyles.Any, culture, out dec);
             return dec.ToString(culture);
         }
 

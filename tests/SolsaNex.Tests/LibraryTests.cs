@@ -176,6 +176,7 @@ namespace SolsaNex.Tests {
             try {
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
                 Assert.Equal("1.5", change(DbFieldType.Decimal, "1.5"));
+                Assert.Equal("1.5", change(DbFieldType.Decimal, "1,5"));
             } finally {
                 Thread.CurrentThread.CurrentCulture = culture;
             }
