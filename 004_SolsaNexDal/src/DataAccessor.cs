@@ -487,7 +487,7 @@ namespace SolsaNex.Dal
 			using (SQLiteCommand cmd = CreateCommand())
 			{
 				cmd.CommandText =
-					"select item.[Database] as Database, COUNT(*) as Count\r\n                                    from DatabaseItem item\r\n                                    where item.[Name] like @Filter or item.[Surname] like @Filter or item.[Thirdname] like @Filter or item.[Phone] like @Filter or\r\n                                          item.Id in (select val.ItemId from DatabaseExtraFieldValue val where val.[Value] like @Filter)            \r\n                                    group by item.[Database]";
+					"select item.[Database] as Database, COUNT(*) as Count\r\n                                    from DatabaseItem item\r\n                                    where item.State = 0 and (item.[Name] like @Filter or item.[Surname] like @Filter or item.[Thirdname] like @Filter or item.[Phone] like @Filter or\r\n                                          item.Id in (select val.ItemId from DatabaseExtraFieldValue val where val.[Value] like @Filter))            \r\n                                    group by item.[Database]";
 				// The filter is wrapped as %filter% for LIKE. Any % or _ the caller types keeps
 				// its wildcard meaning. For example "12_4" also matches "1234".
 				cmd.Parameters.AddWithValue("@Filter", String.Format("%{0}%", filter));
@@ -510,7 +510,7 @@ namespace SolsaNex.Dal
 			using (SQLiteCommand cmd = CreateCommand())
 			{
 				cmd.CommandText = 
-					"select item.[Database] as Database, COUNT(*) as Count from DatabaseItem item group by item.[Database]";
+					"select item.[Database] as Database, COUNT(*) as Count from DatabaseItem item where item.State = 0 group by item.[Database]";
 				
 				using (SQLiteDataReader r = cmd.ExecuteReader())
 				{
@@ -1052,7 +1052,7 @@ namespace SolsaNex.Dal
 			using (SQLiteCommand cmd = CreateCommand())
 			{
 				cmd.CommandText =
-					"select item.[Database] as Database, COUNT(*) as Count from DatabaseItem item where item.Database = @Id group by item.[Database]";
+					"select item.[Database] as Database, COUNT(*) as Count from DatabaseItem item where item.Database = @Id and item.State = 0 group by item.[Database]";
 				cmd.Parameters.AddWithValue("@Id", id);
 				using (SQLiteDataReader r = cmd.ExecuteReader())
 				{
