@@ -61,8 +61,8 @@ namespace SolsaNex.App.Commands.Main
                 return;
 
             // The new time is set on the task before the worker starts, so the resend and the
-            // stored row both use it; if something fails the in-memory task still holds the new
-            // time.
+            // stored row both use it; if something fails the old time is put back.
+            var oldDate = task.When;
             task.When = newDate;
             provider.Get<IAsyncWaitService>().Create("Изменение даты рассылки", "Пожалуйста, подождите").Run(() =>
             {
@@ -77,9 +77,6 @@ namespace SolsaNex.App.Commands.Main
                         {
                             Ids = smsItems.Select(s => s.ServerTurn).ToList()
                         };
-                        // The server delete runs before the resend; if SendSms then throws, the
-                        // transaction is not committed, but the server copies are already gone.
-                        api.DeleteScheduled(deleteRequest);
 
                         // Create a new one
                         var request = new SendSmsRequest();
@@ -97,6 +94,9 @@ namespace SolsaNex.App.Commands.Main
                             // macro text can differ from phone to phone.
                             request.Messages.Add(message);
                         }
+                        // The server copies are deleted once every message is built, just before
+                        // the resend, so a failure while building leaves them in place.
+                        api.DeleteScheduled(deleteRequest);
                         var sent = api.SendSms(request);
 
                         // Update
@@ -120,6 +120,7 @@ namespace SolsaNex.App.Commands.Main
                 }
                 catch (Exception ex)
                 {
+                    task.When = oldDate;
                     provider.Get<Core.Services.Gui.IGuiService>().Invoke(() => provider.Get<Core.Services.Gui.INotificationService>().Error("Ошибка: " + ex.Message, 4000));
                 }
             });
