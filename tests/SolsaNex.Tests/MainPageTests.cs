@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using SolsaNex.Api;
@@ -76,6 +77,25 @@ namespace SolsaNex.Tests {
                 return expected.All(e => now[e.Key] == (before[e.Key] + e.Value) + (e.Key == "_todaySend" ? " смс" : ""))
                     && now["_databasesOnServer"] == fixture.Gateway.Databases.Count.ToString();
             });
+        }
+
+        [Fact]
+        public void Dashboard_WhenTheStoreFails_ShowsError() {
+            var label = fixture.Ui(() => ((MainPageService)Get<IMainPageService>()).Panel.Controls.OfType<StatisticsUserControl>().Single().Controls.Find("_todaySend", true)[0]);
+            var offThread = false;
+            EventHandler check = (s, e) => offThread |= label.InvokeRequired;
+            fixture.Ui(() => label.TextChanged += check);
+            fixture.WaitFor(() => label.Text.EndsWith("смс"));
+            var store = Path.Combine(fixture.Home, "config", "solsaNex", "Settings", "solsaNex.db");
+            File.Move(store, store + ".saved");
+            try {
+                fixture.WaitFor(() => label.Text == "Ошибка");
+            } finally {
+                File.Delete(store);
+                File.Move(store + ".saved", store);
+                fixture.Ui(() => label.TextChanged -= check);
+            }
+            Assert.False(offThread, "the label was set off the GUI thread");
         }
 
         // ---- templates ----

@@ -15,7 +15,7 @@ namespace SolsaNex.App.Pages.Main.Gui
     {                                         
         /// <summary>
         /// Dashboard panel that fills its labels once on construction, then refreshes them from a
-        /// background thread every five seconds while not in design mode.
+        /// background thread every five seconds while not in design mode, until it is disposed.
         /// </summary>
         public StatisticsUserControl(IServiceProvider provider)
         {
@@ -26,20 +26,20 @@ namespace SolsaNex.App.Pages.Main.Gui
                 new Thread(() => 
                 { 
                     var counter = 0;
-                    while (true)
+                    while (!IsDisposed)
                     {
                         try
                         {
-                            // The first background pass (counter 0) and every sixth one after it
-                            // reload server statistics, so with a five-second sleep that is every
-                            // 30 seconds. The constructor's first call never does.
-                            UpdateInfo(provider, counter % 6 == 0);
+                            // A pass runs only while the control has a handle, so its labels are
+                            // set through Invoke. The first such pass (counter 0) and every sixth
+                            // one after it reload server statistics, so with a five-second sleep
+                            // that is every 30 seconds. The constructor's first call never does.
+                            if (IsHandleCreated) UpdateInfo(provider, counter++ % 6 == 0);
                             
                         }
                         catch (Exception ex)
                         { }
                         Thread.Sleep(5000); 
-                        counter++;
                     } 
                 })
                 { IsBackground = true }.Start();
@@ -91,7 +91,9 @@ namespace SolsaNex.App.Pages.Main.Gui
             }
             catch
             {
-                _todaySend.Text = "Ошибка";
+                var fail = new EventHandler((sender, args) => _todaySend.Text = "Ошибка");
+                if (InvokeRequired) Invoke(fail);
+                else fail(this, EventArgs.Empty);
             }
         }
     }
