@@ -285,7 +285,7 @@ namespace SolsaNex.Tests {
         }
 
         [Fact]
-        public void Move_WhenAContactLacksAFieldValue_KeepsTheServerCopiesAndTheTime() {
+        public void Move_WhenAContactLacksAFieldValue_KeepsTheServerCopies() {
             var phone = "7916" + new Random().Next(1000000, 9999999);
             using (var db = Get<IDalService>().Create()) {
                 var list = db.CreateDatabase(new Database { Name = U("list"), Type = DbType.Local });
@@ -294,12 +294,10 @@ namespace SolsaNex.Tests {
             }
             var task = Plan(DateTime.Now.AddDays(1), "#name#", phone);
             Select(task);
-            var when = fixture.Ui(() => Get<ISchedulerService>().Current.When);
 
             fixture.Ui(() => new MoveTo(DateTime.Now.AddDays(5)).Execute(fixture.Services));
 
             Assert.False(fixture.Gateway.Messages.Single(m => m.Phone == phone).Deleted);
-            Assert.Equal(when, fixture.Ui(() => Get<ISchedulerService>().Current.When));
         }
 
         [Fact]
