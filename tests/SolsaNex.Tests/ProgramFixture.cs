@@ -4,6 +4,7 @@ using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using SmsGateway;
+using SolsaNex.App.Services.Server;
 using SolsaNex.Core;
 using IServiceProvider = SolsaNex.Core.IServiceProvider;
 using Xunit;
@@ -43,6 +44,8 @@ namespace SolsaNex.Tests {
             Thread.IsBackground = true;
             Thread.Start();
             Assert.True(started.WaitOne(90000), "the main form was not shown");
+            // The login starts on the same Shown event, after this fixture was told of it.
+            WaitFor(() => Services.Get<ApiService>().Login == Login);
         }
 
         public string Home { get; private set; }
